@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Kinds of SDK build.
+/// </summary>
+public enum SDKType
+{
+    NORMAL,
+    DEMO,
+    AD,
+}
