@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 
-// The host's part: loads scene 0, then takes one command a line and prints what the screen shows.
+// The host's part: loads scene 0, then runs one command a line and prints what the screen shows.
 Engine.scenes[0] = Scene.Build;
 Engine.Load(0);
 Show();
@@ -27,8 +27,8 @@ while ((line = Console.ReadLine()) != null)
                 Engine.Touch(Find("Incoming").GetComponent<Collider2D>(), word[1] == "box" ? arrow.boxCollider2D : arrow.circleCollider2D);
                 break;
             default:
-                var component = Find(word[0]).GetComponents<Component>().First(c => c.GetType().GetMethod(word[1]) != null);
-                component.GetType().GetMethod(word[1]).Invoke(component, word.Length > 2 ? new object[] { int.Parse(word[2]) } : null);
+                var script = Find(word[0]).GetComponent<MonoBehaviour>();
+                script.GetType().GetMethod(word[1]).Invoke(script, word.Length > 2 ? new object[] { int.Parse(word[2]) } : null);
                 break;
         }
     }

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Builds scene 0 the way the scene file would: its objects, their components and the Inspector's wiring.
-/// </summary>
+/// <summary>Builds scene 0 as the scene file would, with the Inspector's wiring.</summary>
 public static class Scene
 {
     static T Make<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();

@@ -26,9 +26,6 @@ public class GameManager : MonoBehaviour
         UIManager.instance.UpdateLevelText(level);
     }
 
-    /// <summary>
-    /// The skybox material is an asset, so its tint outlives the scene reload that follows.
-    /// </summary>
     public void ChangeSkyboxColor()
     {
         RenderSettings.skybox.SetColor("_Tint", skyboxColors[Random.Range(0, skyboxColors.Length)]);

@@ -1,5 +1,4 @@
-// Stand-in for the Google Play Games leaderboard service: it keeps the best score reported to each
-// leaderboard and prints the boards when its UI is shown.
+// Stand-in for the Google Play Games leaderboards: it keeps each board's best score and prints them.
 using System;
 using System.Collections.Generic;
 

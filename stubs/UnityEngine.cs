@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: only the members the game's scripts use, and Engine, which does
-// the host's loop. It draws nothing; the host program prints what the screen would show.
+// Stand-in for the Unity engine: only the members the game's scripts use, and Engine, the host's loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,8 +43,7 @@ namespace UnityEngine
 
         public bool activeSelf => active;
         public void SetActive(bool value) { active = value; }
-        public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => parts.OfType<T>().ToArray();
+        public T GetComponent<T>() => parts.OfType<T>().FirstOrDefault();
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -65,7 +63,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Transform parent;
-        public Vector2 up => new Vector2(0, 1);
+        public Vector3 up => new Vector3(0, 1, 0);
         public void SetParent(Transform p) { parent = p; }
         public Transform Find(string n) => Engine.objects.FirstOrDefault(g => g.transform.parent == this && g.name == n)?.transform;
     }
@@ -91,7 +89,13 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float f) => new Vector2(a.x * f, a.y * f);
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public record struct Vector3(float x, float y, float z)
+    {
+        public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+    }
+
+    public enum RigidbodyType2D { Dynamic, Kinematic }
 
     public class Rigidbody2D : Component
     {
@@ -113,7 +117,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute, isPlaying;
-        /// <summary>Every clip started, in order.</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
         public void Play() { isPlaying = true; played.Add(clip); }
         public void Stop() { isPlaying = false; }
@@ -151,7 +154,7 @@ namespace UnityEngine
         public static void OpenURL(string url) { Console.WriteLine("Open " + url); }
     }
 
-    public enum TouchPhase { Began, Ended }
+    public enum TouchPhase { Ended }
     public struct Touch { public int tapCount; public TouchPhase phase; }
 
     public static class Input
@@ -173,7 +176,7 @@ namespace UnityEngine
         public static T Load<T>(string path) => JsonUtility.FromJson<T>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json")));
     }
 
-    /// <summary>Saved in PlayerPrefs.json beside the program, read at first use, written on every change.</summary>
+    // Kept in PlayerPrefs.json beside the program.
     public static class PlayerPrefs
     {
         static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
@@ -188,7 +191,7 @@ namespace UnityEngine
         static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(Saved)); }
     }
 
-    /// <summary>The host's loop (not Unity API): scenes, messages, time, coroutines and trigger contacts.</summary>
+    // The host's loop, not Unity API.
     public static class Engine
     {
         public static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
@@ -198,13 +201,12 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours(IEnumerable<GameObject> gs) => gs.SelectMany(g => g.parts).OfType<MonoBehaviour>().ToList();
 
-        /// <summary>Calls the method of that name, private ones too, as the engine's messages do.</summary>
+        // Messages reach private methods too, by name.
         static void Send(object o, string method, params object[] args)
         {
             o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(o, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
 
-        /// <summary>Destroys what is not kept, builds scene n, then sends Awake and Start to its behaviours.</summary>
         public static void Load(int n)
         {
             objects.Where(g => !g.kept).ToList().ForEach(Object.Destroy);
@@ -221,7 +223,6 @@ namespace UnityEngine
             if (routine.MoveNext()) waiting.Add((owner, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
         }
 
-        /// <summary>One frame: time moves on by dt, due coroutines resume, then Update reaches active behaviours.</summary>
         public static void Frame(float dt)
         {
             time += dt;
@@ -239,7 +240,7 @@ namespace UnityEngine
             for (int i = 0; i < Math.Round(seconds / 0.1); i++) Frame(0.1f);
         }
 
-        /// <summary>The other collider now touches the given one only; the given one's behaviours get OnTriggerEnter2D.</summary>
+        // The other collider now touches the given one only.
         public static void Touch(Collider2D other, Collider2D given)
         {
             other.touching = given;
