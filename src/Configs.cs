@@ -14,4 +14,5 @@ public class Configs : ScriptableObject
     public bool AlwaysShowGiftBox;
     public int ShowInterstitialAdsBasedOnPlayedGames;
     public bool UseSkyboxColorChanger;
+    public int RewardVideoCoins;
 }

@@ -5,6 +5,8 @@ public class Purchaser : MonoBehaviour
 {
     public static Purchaser instance;
 
+    public string noAdsProductId = "no_ads";
+
     private System.Action<bool, string> _boughtCallback;
 
     /// <summary>
@@ -22,11 +24,23 @@ public class Purchaser : MonoBehaviour
 
     void Start()
     {
+        _boughtCallback = (bool success, string productId) =>
+        {
+            if (success && productId == noAdsProductId)
+            {
+                PlayerPrefs.SetInt(PrefConst.ShowAds.ToString(), 0);
+                UIManager.instance.HideNoAdsButton();
+            }
+        };
+    }
 
+    public void BuyNoAds()
+    {
+        AppStore.Buy(noAdsProductId, _boughtCallback);
     }
 
     public void RestorePurchases()
     {
-        
+        AppStore.Restore(_boughtCallback);
     }
 }

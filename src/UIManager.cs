@@ -153,6 +153,13 @@ public class UIManager : MonoBehaviour {
 
     public void RewardVideoIntoCoinsButtonDidTap()
     {
+        AdNetwork.Show("rewardedVideo", (bool watched) =>
+        {
+            if (watched)
+            {
+                OffsetCoins(cf.RewardVideoCoins);
+            }
+        });
     }
 
     public void CloseShopPanelButtonDidTap()
@@ -337,6 +344,7 @@ public class UIManager : MonoBehaviour {
 
     public void RemoveNoAdsButtonDidTap()
     {
+        Purchaser.instance.BuyNoAds();
     }
 
     //GiftBox
@@ -404,6 +412,7 @@ public class UIManager : MonoBehaviour {
             if (played % cf.ShowInterstitialAdsBasedOnPlayedGames == 0) 
             {
                 PlayerPrefs.SetInt (PrefConst.PlayedGames.ToString (), 0);
+                AdNetwork.Show("interstitial", null);
             } 
             else {
                 PlayerPrefs.SetInt (PrefConst.PlayedGames.ToString (), played);
