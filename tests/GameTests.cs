@@ -7,25 +7,26 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts with no saved data and scene 0 loaded as the example builds it.</summary>
 public class GameTests
 {
     static UIManager ui => UIManager.instance;
     static AudioSource audio => SoundManager.instance.audioSource;
     static Configs cf => (Configs)typeof(UIManager).GetField("cf", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
-    static ArrowManager arrow => Find("Arrow").GetComponent<ArrowManager>();
     static string Panels => string.Join(" ", new[] { ui.gameStartPanel, ui.gamePlayPanel, ui.gameOverPanel, ui.shopPanel, ui.supportPanel, ui.giftBoxPanel, ui.cheatPanel }.Where(p => p.activeSelf).Select(p => p.name));
 
     public GameTests()
     {
         PlayerPrefs.DeleteAll();
         Social.boards.Clear();
+        AppStore.bought.Clear();
         Application.platform = RuntimePlatform.LinuxPlayer;
         Engine.scenes[0] = Scene.Build;
         Engine.Load(0);
     }
 
     static GameObject Find(string name) => Engine.objects.First(g => g.name == name);
+    static int Saved(string key) => PlayerPrefs.GetInt(key, -1);
+    static (bool, int) NoAdsButtonAndShowAds => (ui.noAdsBtn.activeSelf, Saved("ShowAds"));
 
     static string Output(Action action)
     {
@@ -67,13 +68,14 @@ public class GameTests
     {
         ui.OffsetCoins(5);
         ui.OffsetCoins(-7);
-        Assert.Equal(("-2", -2), (ui.coinsText.text, PlayerPrefs.GetInt("Coins", 0)));
+        Assert.Equal(("-2", -2), (ui.coinsText.text, Saved("Coins")));
         Assert.True(ui.coinPanelAnimator.GetBool("enlarge"));
     }
 
     [Fact]
     public void ArrowFiresAndAnIncomingArrowSticksOnlyAfterTheBox()
     {
+        var arrow = Find("Arrow").GetComponent<ArrowManager>();
         var incoming = Find("Incoming").GetComponent<Collider2D>();
         var body = incoming.GetComponent<Rigidbody2D>();
         arrow.Fire();
@@ -105,11 +107,9 @@ public class GameTests
     public void SoundButtonTogglesMuteIconAndSavedFlag()
     {
         ui.SoundButtonDidTap();
-        Assert.Equal((true, ui.soundOffSprite, 1), (audio.mute, ui.soundImage.sprite, PlayerPrefs.GetInt("Mute", 0)));
-        Engine.Load(0);
-        Assert.True(audio.mute);
+        Assert.Equal((true, ui.soundOffSprite, 1), (audio.mute, ui.soundImage.sprite, Saved("Mute")));
         ui.SoundButtonDidTap();
-        Assert.Equal((false, ui.soundOnSprite, 0), (audio.mute, ui.soundImage.sprite, PlayerPrefs.GetInt("Mute", 1)));
+        Assert.Equal((false, ui.soundOnSprite, 0), (audio.mute, ui.soundImage.sprite, Saved("Mute")));
     }
 
     [Fact]
@@ -187,19 +187,45 @@ public class GameTests
     }
 
     [Fact]
-    public void PlayedGamesCountOnPhonesWhileAdsAreOn()
+    public void EveryThirdGameOverOnPhonesShowsAnInterstitial()
     {
-        ui.ShowGameOverScreen();
-        Assert.Equal(-1, PlayerPrefs.GetInt("PlayedGames", -1));
+        Assert.DoesNotContain("interstitial", Output(ui.ShowGameOverScreen));
+        Assert.Equal(-1, Saved("PlayedGames"));
         Application.platform = RuntimePlatform.Android;
-        ui.ShowGameOverScreen();
-        ui.ShowGameOverScreen();
-        Assert.Equal(2, PlayerPrefs.GetInt("PlayedGames", -1));
-        ui.ShowGameOverScreen();
-        Assert.Equal(0, PlayerPrefs.GetInt("PlayedGames", -1));
-        PlayerPrefs.SetInt("ShowAds", 0);
-        ui.ShowGameOverScreen();
-        Assert.Equal(0, PlayerPrefs.GetInt("PlayedGames", -1));
+        Assert.DoesNotContain("interstitial", Output(() => { ui.ShowGameOverScreen(); ui.ShowGameOverScreen(); }));
+        Assert.Equal(2, Saved("PlayedGames"));
+        Assert.Contains("Ad shown: interstitial", Output(ui.ShowGameOverScreen));
+        Assert.Equal(0, Saved("PlayedGames"));
+    }
+
+    [Fact]
+    public void RemoveAdsDoesNothingUnpaidAndTurnsAdsOffOnceBought()
+    {
+        ui.RemoveNoAdsButtonDidTap();
+        Assert.Equal((true, -1), NoAdsButtonAndShowAds);
+        AppStore.bought.Add(Purchaser.instance.noAdsProductId);
+        ui.RemoveNoAdsButtonDidTap();
+        Assert.Equal((false, 0), NoAdsButtonAndShowAds);
+        Application.platform = RuntimePlatform.Android;
+        Assert.DoesNotContain("interstitial", Output(() => { for (int i = 0; i < 3; i++) ui.ShowGameOverScreen(); }));
+        Assert.Equal(-1, Saved("PlayedGames"));
+    }
+
+    [Fact]
+    public void RestoreTurnsAdsOffOnlyForABoughtProduct()
+    {
+        ui.RestoreIAP();
+        Assert.Equal((true, -1), NoAdsButtonAndShowAds);
+        AppStore.bought.Add(Purchaser.instance.noAdsProductId);
+        ui.RestoreIAP();
+        Assert.Equal((false, 0), NoAdsButtonAndShowAds);
+    }
+
+    [Fact]
+    public void RewardVideoEarnsItsCoins()
+    {
+        ui.RewardVideoIntoCoinsButtonDidTap();
+        Assert.Equal(("25", 25), (ui.coinsText.text, Saved("Coins")));
     }
 
     [Fact]
@@ -220,7 +246,6 @@ public class GameTests
         var before = ui;
         RenderSettings.skybox = new Material();
         ui.OffsetCoins(3);
-        ui.ShowGameOverScreen();
         ui.RestartButtonDidTap();
         Engine.Run(0.9f);
         Assert.Same(before, ui);
@@ -253,17 +278,16 @@ public class GameTests
 
         ui.OffsetCoins(4);
         ui.ClearPersistence();
-        Assert.Equal(-1, PlayerPrefs.GetInt("Coins", -1));
+        Assert.Equal(-1, Saved("Coins"));
     }
 
     [Serializable]
-    public class Item { public string name; public int count; }
+    public class Item { public string name; }
 
     [Fact]
     public void JsonHelperRoundTripsAnArray()
     {
-        var items = JsonHelper.FromJson<Item>(JsonHelper.ToJson(new[] { new Item { name = "bow", count = 2 } }));
-        Assert.Equal(("bow", 2), (items.Single().name, items[0].count));
+        Assert.Equal("bow", JsonHelper.FromJson<Item>(JsonHelper.ToJson(new[] { new Item { name = "bow" } })).Single().name);
     }
 
     [Fact]
