@@ -404,9 +404,9 @@ public class UIManager : MonoBehaviour {
         }
 
         // A missing key defaults to 1, so ads stay on until something stores a different value.
-        int remove = PlayerPrefs.GetInt (PrefConst.ShowAds.ToString (), 1);
+        int showAds = PlayerPrefs.GetInt (PrefConst.ShowAds.ToString (), 1);
 
-        if (remove == 1) 
+        if (showAds == 1) 
         {
             int played = PlayerPrefs.GetInt (PrefConst.PlayedGames.ToString (), 0) + 1;
             if (played % cf.ShowInterstitialAdsBasedOnPlayedGames == 0) 
