@@ -240,10 +240,9 @@ public class UIManager : MonoBehaviour {
     void LoadSoundStateFromPlayerPref()
     {
         // Any nonzero stored value counts as muted, and a missing key means sound on.
-        int isMute = PlayerPrefs.GetInt(PrefConst.Mute.ToString(), 0);
-        bool isMuted = isMute == 0 ? false : true;
+        bool isMuted = PlayerPrefs.GetInt(PrefConst.Mute.ToString(), 0) != 0;
 
-        soundImage.sprite = isMuted == true ? soundOffSprite : soundOnSprite;
+        soundImage.sprite = isMuted ? soundOffSprite : soundOnSprite;
         SoundManager.instance.audioSource.mute = isMuted;
     }
 
@@ -253,14 +252,13 @@ public class UIManager : MonoBehaviour {
     /// </summary>
     public void SoundButtonDidTap()
     {
-        int isMute = PlayerPrefs.GetInt(PrefConst.Mute.ToString(), 0);
-        bool isMuted = isMute == 0 ? false : true;
+        bool isMuted = PlayerPrefs.GetInt(PrefConst.Mute.ToString(), 0) != 0;
 
         isMuted = !isMuted;
 
-        soundImage.sprite = isMuted == true ? soundOffSprite : soundOnSprite;
+        soundImage.sprite = isMuted ? soundOffSprite : soundOnSprite;
         SoundManager.instance.audioSource.mute = isMuted;
-        PlayerPrefs.SetInt(PrefConst.Mute.ToString(), isMuted == true ? 1 : 0);
+        PlayerPrefs.SetInt(PrefConst.Mute.ToString(), isMuted ? 1 : 0);
     }
        
     public void ShopButtonDidTap()
@@ -379,7 +377,7 @@ public class UIManager : MonoBehaviour {
             DateTime nowDate = DateTime.Parse (DateTime.Now.ToShortDateString ());
             // A value of 1 means today is strictly after the saved date. The same day gives 0, and
             // an earlier day (clock moved back) gives -1.
-            isAbleGetReward = DateTime.Compare (nowDate, existRewardDate) == 1 ? true : false; 
+            isAbleGetReward = DateTime.Compare (nowDate, existRewardDate) == 1; 
         }
 
         PlayerPrefs.SetString (PrefConst.RewardedDate.ToString (), DateTime.Now.ToShortDateString ());
