@@ -198,14 +198,19 @@ public class GameTests
         Assert.Equal(0, Saved("PlayedGames"));
     }
 
+    static void TurnsAdsOffOnlyOnceBought(Action tap)
+    {
+        tap();
+        Assert.Equal((true, -1), NoAdsButtonAndShowAds);
+        AppStore.bought.Add(Purchaser.instance.noAdsProductId);
+        tap();
+        Assert.Equal((false, 0), NoAdsButtonAndShowAds);
+    }
+
     [Fact]
     public void RemoveAdsDoesNothingUnpaidAndTurnsAdsOffOnceBought()
     {
-        ui.RemoveNoAdsButtonDidTap();
-        Assert.Equal((true, -1), NoAdsButtonAndShowAds);
-        AppStore.bought.Add(Purchaser.instance.noAdsProductId);
-        ui.RemoveNoAdsButtonDidTap();
-        Assert.Equal((false, 0), NoAdsButtonAndShowAds);
+        TurnsAdsOffOnlyOnceBought(ui.RemoveNoAdsButtonDidTap);
         Application.platform = RuntimePlatform.Android;
         Assert.DoesNotContain("interstitial", Output(() => { for (int i = 0; i < 3; i++) ui.ShowGameOverScreen(); }));
         Assert.Equal(-1, Saved("PlayedGames"));
@@ -214,11 +219,7 @@ public class GameTests
     [Fact]
     public void RestoreTurnsAdsOffOnlyForABoughtProduct()
     {
-        ui.RestoreIAP();
-        Assert.Equal((true, -1), NoAdsButtonAndShowAds);
-        AppStore.bought.Add(Purchaser.instance.noAdsProductId);
-        ui.RestoreIAP();
-        Assert.Equal((false, 0), NoAdsButtonAndShowAds);
+        TurnsAdsOffOnlyOnceBought(ui.RestoreIAP);
     }
 
     [Fact]
